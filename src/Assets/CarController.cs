@@ -21,7 +21,7 @@ public class CarController : MonoBehaviour
     public Transform leftFrontWheel, rightFrontWheel;
 
     public ParticleSystem[] dustTrail;
-    private float emmisionrate;
+    private float emissionRate;
 
     private AudioSource engineSound;
 
@@ -93,7 +93,7 @@ public class CarController : MonoBehaviour
             transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
         }
 
-        emmisionrate = 0f;
+        emissionRate = 0f;
 
         if (grounded)
         {
@@ -101,7 +101,7 @@ public class CarController : MonoBehaviour
             if (Mathf.Abs(speedInput) > 0)
             {
                 theRB.AddForce(transform.forward * speedInput);
-                emmisionrate = maxEmissionValue;
+                emissionRate = maxEmissionValue;
             }
         }
         else
@@ -114,7 +114,7 @@ public class CarController : MonoBehaviour
         foreach (ParticleSystem part in dustTrail)
         {
             var emissionModule = part.emission;
-            emissionModule.rateOverTime = emmisionrate;
+            emissionModule.rateOverTime = emissionRate;
         }
     }
 

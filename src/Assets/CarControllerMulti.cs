@@ -22,7 +22,7 @@ public class CarControllerMulti : MonoBehaviour
     public Transform leftFrontWheel, rightFrontWheel;
 
     public ParticleSystem[] dustTrail;
-    private float emmisionrate;
+    private float emissionRate;
 
     private AudioSource engineSound;
 
@@ -89,7 +89,7 @@ public class CarControllerMulti : MonoBehaviour
             transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
         }
 
-        emmisionrate = 0f;
+        emissionRate = 0f;
 
         if (grounded)
         {
@@ -97,7 +97,7 @@ public class CarControllerMulti : MonoBehaviour
             if (Mathf.Abs(speedInput) > 0)
             {
                 theRB.AddForce(transform.forward * speedInput);
-                emmisionrate = maxEmissionValue;
+                emissionRate = maxEmissionValue;
             }
         }
         else
@@ -109,7 +109,7 @@ public class CarControllerMulti : MonoBehaviour
         foreach (ParticleSystem part in dustTrail)
         {
             var emissionModule = part.emission;
-            emissionModule.rateOverTime = emmisionrate;
+            emissionModule.rateOverTime = emissionRate;
         }
     }
 

@@ -21,7 +21,7 @@ public class carMultiplayer : MonoBehaviour
     public Transform leftFrontWheel, rightFrontWheel;
 
     public ParticleSystem[] dustTrail;
-    private float emmisionrate;
+    private float emissionRate;
 
     private AudioSource engineSound;
 
@@ -92,7 +92,7 @@ public class carMultiplayer : MonoBehaviour
             transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
         }
 
-        emmisionrate = 0f;
+        emissionRate = 0f;
 
         if (grounded)
         {
@@ -100,7 +100,7 @@ public class carMultiplayer : MonoBehaviour
             if (Mathf.Abs(speedInput) > 0)
             {
                 theRB.AddForce(transform.forward * speedInput);
-                emmisionrate = maxEmissionValue;
+                emissionRate = maxEmissionValue;
             }
         }
         else
@@ -113,7 +113,7 @@ public class carMultiplayer : MonoBehaviour
         foreach (ParticleSystem part in dustTrail)
         {
             var emissionModule = part.emission;
-            emissionModule.rateOverTime = emmisionrate;
+            emissionModule.rateOverTime = emissionRate;
         }
     }
 
