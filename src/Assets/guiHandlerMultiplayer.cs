@@ -22,9 +22,9 @@ public class guiHandlerMultiplayer : MonoBehaviour
         
     }
 
-    public void setYouWon(string s)
+    public void setYouWon(string player)
     {
-        youWonText.text = s + " won";
+        youWonText.text = player + " won";
         youWonObject.SetActive(true);
         car1.canControl = false;
         car2.canControl = false;
